@@ -1244,13 +1244,12 @@ namespace n3310_snake
 				MessageBox.Show("This is not valid image file.", ts, MessageBoxButtons.OK, MessageBoxIcon.Error);
 				return false;
 			}
-			tileset = ts;
 			// A tileset is a grid 6 tiles wide and 4 high, so a 96 px wide image needs 64 px
 			// height, with 16 px tiles.
 			int tsize = i.Width / 6;
 			if (i.Height == tsize * 4)
 			{
-
+				tileset = ts;
 				tiles = i;
 				tilesize = tsize;
 				// The border around the field is a quarter of a tile.
