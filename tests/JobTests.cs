@@ -99,8 +99,8 @@ public class JobTests
 			g["sp_bonus_counter"] = 4;
 			g.Food(91);
 			g.Tick();
-			g.SpBonus(0);
 			g.Food(160);
+			g.SpBonus(0);
 			for (int i = 0; i < 19; i++) g.Tick();
 			Assert.Equal(5, g.At(0));
 			g.Tick();
