@@ -149,6 +149,11 @@ class Game
 		this["sp_bonus_pos"] = square;
 	}
 
+	public static string[] Items(MenuItem menu)
+	{
+		return menu.MenuItems.Cast<MenuItem>().Select(i => i.Text).ToArray();
+	}
+
 	public static string Checked(MenuItem menu)
 	{
 		return menu.MenuItems.Cast<MenuItem>().Single(i => i.Checked).Text;

@@ -18,10 +18,10 @@ public class JobTests
 		{
 			Assert.Contains("Config file not found.\nDefault config will be used.", g.Said);
 			Assert.True(Directory.Exists(frmMain.Paths.Soundsets));
-			Assert.Contains(Game.Maze20x9, g.Menu("miMaze").MenuItems.Cast<MenuItem>().Select(i => i.Text));
-			Assert.Equal(new[] { "Tileset v1.png" }, g.Menu("miTileset").MenuItems.Cast<MenuItem>().Select(i => i.Text));
-			Assert.Equal(new[] { "*none*", "yellow_14.jpg" }, g.Menu("miBackground").MenuItems.Cast<MenuItem>().Select(i => i.Text));
-			Assert.Equal(new[] { "*no sound*", "Soundset v1" }, g.Menu("miSound").MenuItems.Cast<MenuItem>().Select(i => i.Text));
+			Assert.Contains(Game.Maze20x9, Game.Items(g.Menu("miMaze")));
+			Assert.Equal(new[] { "Tileset v1.png" }, Game.Items(g.Menu("miTileset")));
+			Assert.Equal(new[] { "*none*", "yellow_14.jpg" }, Game.Items(g.Menu("miBackground")));
+			Assert.Equal(new[] { "*no sound*", "Soundset v1" }, Game.Items(g.Menu("miSound")));
 			Assert.Equal("11", Game.Checked(g.Menu("miSpeed")));
 			Assert.Equal(Game.Maze20x9, Game.Checked(g.Menu("miMaze")));
 			Assert.Equal(20, g["fieldx"]);
