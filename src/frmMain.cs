@@ -1363,7 +1363,9 @@ namespace n3310_snake
 
 		private void frmMain_Closing(object sender, System.ComponentModel.CancelEventArgs e)
 		{
-			this.SaveConfig();
+			// A start that stopped before the config was loaded has nothing to save.
+			if (level != null)
+				this.SaveConfig();
 		}
 
 		// Select all settings

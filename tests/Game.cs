@@ -28,9 +28,10 @@ class Game
 	/// <summary>What the boxes shown at start said.</summary>
 	public readonly List<string> Said;
 
-	public Game()
+	/// <summary>Shows the form as Main does; unshown, the test drives its handlers itself.</summary>
+	public Game(bool show = true)
 	{
-		Said = Answer(() => Form.Show());
+		Said = show ? Answer(() => Form.Show()) : null;
 	}
 
 	/// <summary>

@@ -31,6 +31,36 @@ public class JobTests
 	}
 
 	[Fact]
+	public void A_start_without_a_maze_says_so_and_leaves_the_config_as_it_was()
+	{
+		Game.Run(g =>
+		{
+			g.Form.Dispose();
+			string config = "5\n" + Game.Maze20x9 + "\nTileset v1.png\n*none*\n*no sound*\n1\nAnonymous\n";
+			File.WriteAllText(Game.Cfg, config);
+			string aside = frmMain.Paths.Mazes + ".aside";
+			Directory.Move(frmMain.Paths.Mazes, aside);
+			Directory.CreateDirectory(frmMain.Paths.Mazes);
+			try
+			{
+				// Under Mono, Application.Exit inside a shown form's Load leaves Show to throw, so
+				// the refused load and the form's own Closing handler are driven here directly.
+				var next = new Game(show: false);
+				Assert.Equal(new[] { "You need at least one level file in \"mazes\" directory." },
+					Game.Answer(() => next.Call("frmMain_Load", next.Form, EventArgs.Empty)));
+				next.Call("frmMain_Closing", next.Form, new System.ComponentModel.CancelEventArgs());
+				next.Form.Dispose();
+			}
+			finally
+			{
+				Directory.Delete(frmMain.Paths.Mazes);
+				Directory.Move(aside, frmMain.Paths.Mazes);
+			}
+			Assert.Equal(config, File.ReadAllText(Game.Cfg));
+		});
+	}
+
+	[Fact]
 	public void New_game_lays_the_snake_and_food_and_each_tick_moves_one_square_wrapping_at_the_edge()
 	{
 		Game.Run(g =>
