@@ -46,8 +46,7 @@ public class JobTests
 				// Under Mono, Application.Exit inside a shown form's Load leaves Show to throw, so
 				// the refused load and the form's own Closing handler are driven here directly.
 				var next = new Game(show: false);
-				Assert.Equal(new[] { "You need at least one level file in \"mazes\" directory." },
-					Game.Answer(() => next.Call("frmMain_Load", next.Form, EventArgs.Empty)));
+				Assert.Equal(new[] { "You need at least one level file in \"mazes\" directory." }, next.Click("frmMain_Load"));
 				next.Call("frmMain_Closing", next.Form, new System.ComponentModel.CancelEventArgs());
 				next.Form.Dispose();
 			}
