@@ -253,6 +253,10 @@ namespace n3310_snake
 		/// </summary>
 		private void CreateTiles()
 		{
+			foreach (Image tile in snakeTiles.Values)
+			{
+				tile.Dispose();
+			}
 			snakeTiles.Clear();
 
 			snakeTiles.Add("empty", new Bitmap(tilesize, tilesize));
@@ -343,6 +347,7 @@ namespace n3310_snake
 			Image img = new Bitmap(tilesize, tilesize);
 			Graphics gr = Graphics.FromImage(img);
 			gr.DrawImage(tiles, new Rectangle(0, 0, tilesize, tilesize), new Rectangle(x * tilesize, y * tilesize, tilesize, tilesize), GraphicsUnit.Pixel);
+			gr.Dispose();
 			img.RotateFlip(rotflip);
 			return img;
 		}
@@ -500,7 +505,10 @@ namespace n3310_snake
 		{
 			// Setting visible field Size
 			pbField.Size = new Size((int)(((tilesize * fieldx + 2 * margin) * scale) + 2), (int)(((tilesize * fieldy + 2 * margin) * scale) + 2));
+			g.Dispose();
+			Image old = pbField.Image;
 			pbField.Image = new Bitmap(pbField.Width, pbField.Height);
+			old.Dispose();
 			g = Graphics.FromImage(pbField.Image);
 
 			// Setting form size
@@ -894,7 +902,9 @@ namespace n3310_snake
 
 
 			// Fill with background color
-			g.FillRectangle(new SolidBrush(pbField.BackColor), x, y, tsize, tsize);
+			Brush back = new SolidBrush(pbField.BackColor);
+			g.FillRectangle(back, x, y, tsize, tsize);
+			back.Dispose();
 			// Draw background. There are 4 possible positions...
 			g.DrawImage(background, new RectangleF(x, y, tsize, tsize), 
 				new RectangleF(x % background.Width, y % background.Height, tsize, tsize), GraphicsUnit.Pixel);
@@ -921,6 +931,7 @@ namespace n3310_snake
 			// Flipped tiling at the edges keeps scaled tiles from smearing their border pixels.
 			att.SetWrapMode(WrapMode.TileFlipXY);
 			g.DrawImage(bmp, new Rectangle(x, y, tsize, tsize), 0, 0, tilesize, tilesize, GraphicsUnit.Pixel, att);
+			att.Dispose();
 		}
 
 		#endregion
