@@ -725,13 +725,12 @@ namespace n3310_snake
 
 		private void SpBonusRemove()
 		{
-			int old_pos = sp_bonus_pos;
 			field[sp_bonus_pos] = fieldCont.empty;
 			field[sp_bonus_pos+1] = fieldCont.empty;
 			sp_bonus_time = -1;
 			ClearSpInfo();
-			ClearSquare(old_pos);
-			ClearSquare(old_pos+1);
+			ClearSquare(sp_bonus_pos);
+			ClearSquare(sp_bonus_pos+1);
 		}
 
 		private void MoveHead(int new_pos, bool eat)
@@ -772,17 +771,16 @@ namespace n3310_snake
 		
 		private int NextSquare(int s, snakeDirs dir)
 		{
-			int int_dir = (int)dir;
-			switch (int_dir)
+			switch (dir)
 			{
 				default:
-				case 4:
+				case snakeDirs.left:
 					return sn((getxfsn(s) + fieldx - 1) % fieldx, getyfsn(s));
-				case 1:
+				case snakeDirs.up:
 					return sn(getxfsn(s), (getyfsn(s) + fieldy - 1) % fieldy);
-				case 2:
+				case snakeDirs.right:
 					return sn((getxfsn(s) + 1) % fieldx, getyfsn(s));
-				case 3:
+				case snakeDirs.down:
 					return sn(getxfsn(s), (getyfsn(s) + 1) % fieldy);
 			}
 		}
@@ -1033,11 +1031,9 @@ namespace n3310_snake
 		/// </summary>
 		private string GetNumberFromString(string Text)
 		{
-			string str = Text;
 			Regex reg = new Regex("[0-9]+");
-			Match m = reg.Match(str);
-			str = m.Value;
-			return str;
+			Match m = reg.Match(Text);
+			return m.Value;
 		}
 		
 		private void SpeedItemClick(object sender, System.EventArgs e)
@@ -1048,17 +1044,13 @@ namespace n3310_snake
 				if (this.RestartQuestion() == DialogResult.Yes)
 				{
 					GameOver();
-					string str = mi.Text;
-					str = this.GetNumberFromString(str);
-					SelSpeed(int.Parse(str));
+					SelSpeed(int.Parse(this.GetNumberFromString(mi.Text)));
 					NewGame();
 				}
 			}
 			else
 			{
-				string str = mi.Text;
-				str = this.GetNumberFromString(str);
-				SelSpeed(int.Parse(str));
+				SelSpeed(int.Parse(this.GetNumberFromString(mi.Text)));
 			}
 		}
 
@@ -1070,9 +1062,7 @@ namespace n3310_snake
 			timer1.Interval = timer_iv;
 			for (int i = 0; i < miSpeed.MenuItems.Count; i++)
 			{
-				string str = miSpeed.MenuItems[i].Text;
-				str = this.GetNumberFromString(str);
-				if (str == s.ToString())
+				if (this.GetNumberFromString(miSpeed.MenuItems[i].Text) == s.ToString())
 				{
 					miSpeed.MenuItems[i].Checked = true;
 				}
@@ -1683,9 +1673,8 @@ namespace n3310_snake
 		/// </summary>
 		private int DataHash(string lev_dat, string[] nam, int[] scr)
 		{
-			int cash = ((lev_dat.GetHashCode() + 2 * nam[0].GetHashCode() + 3 * scr[0].GetHashCode() + 4 * nam[1].GetHashCode() + 
+			return ((lev_dat.GetHashCode() + 2 * nam[0].GetHashCode() + 3 * scr[0].GetHashCode() + 4 * nam[1].GetHashCode() + 
 				5 * scr[1].GetHashCode() + 6 * nam[2].GetHashCode() + 7 * scr[2].GetHashCode()) % (int) Math.Pow(2, 31));
-			return cash;
 		}
 	
 		private void SaveMazeFile()
