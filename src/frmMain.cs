@@ -367,7 +367,7 @@ namespace n3310_snake
 			string[] names = new string[3];
 			int[] scores = new int[3];
 			int hash = 0;
-			int cash = 0;
+			int saved_hash = 0;
 
 			// initializing
 			
@@ -424,10 +424,10 @@ namespace n3310_snake
 						names[i3] = file.ReadLine();
 						scores[i3] = int.Parse(file.ReadLine());
 					}
-					cash = int.Parse(file.ReadLine());
+					saved_hash = int.Parse(file.ReadLine());
 					hash = DataHash(data, names, scores);
 					full = true; // if everything perfect
-					if (cash != hash)
+					if (saved_hash != hash)
 					{
 						ResetTopScores(ref names, ref scores);
 					}
@@ -484,7 +484,7 @@ namespace n3310_snake
 
 							// Save new data if needed
 							
-							if (cash != hash || !full) SaveMazeFile(); // the cash != hash is not well placed, but we want
+							if (saved_hash != hash || !full) SaveMazeFile(); // the saved_hash != hash is not well placed, but we want
 								// to update files with upgraded hash mechanism ASAP
 
 							// Select scale today? O dear
@@ -1029,10 +1029,10 @@ namespace n3310_snake
 		/// <summary>
 		/// Pulls the first run of digits out of a menu text, so "9 (recommended)" gives "9".
 		/// </summary>
-		private string GetNumberFromString(string Text)
+		private string GetNumberFromString(string text)
 		{
 			Regex reg = new Regex("[0-9]+");
-			Match m = reg.Match(Text);
+			Match m = reg.Match(text);
 			return m.Value;
 		}
 		
