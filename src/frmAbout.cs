@@ -64,7 +64,7 @@ namespace n3310_snake {
             ResumeLayout(false);
         }
 
-        private void frmAbout_Load(System.Object sender, System.EventArgs e) {
+        private void frmAbout_Load(object sender, System.EventArgs e) {
             pbIcon.Image = frmMain.snakeIcon;
         }
     }

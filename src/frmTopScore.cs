@@ -29,8 +29,8 @@ namespace n3310_snake {
             InitializeComponent();
         }
 
-        protected override void Dispose(Boolean disposing) {
-            if (disposing == true) {
+        protected override void Dispose(bool disposing) {
+            if (disposing) {
                 if (components != null) {
                     components.Dispose();
                 }
@@ -137,10 +137,10 @@ namespace n3310_snake {
             ResumeLayout(false);
         }
 
-        private void frmTopScore_Load(System.Object sender, System.EventArgs e) {
+        private void frmTopScore_Load(object sender, System.EventArgs e) {
         }
 
-        private void btOK_Click(System.Object sender, System.EventArgs e) {
+        private void btOK_Click(object sender, System.EventArgs e) {
             // Close is called explicitly since DialogResult is Cancel.
             Close();
         }
